@@ -3,6 +3,29 @@ using System.Runtime.InteropServices;
 using System.Collections;
 namespace ObroVik.ToolbarControls
 {
+	[Guid("000C0304-0000-0000-C000-000000000046"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+	[ComImport]
+	internal interface ICommandBar
+	{
+		[DispId(0x60040003)]
+		ICommandBarControls Controls { [DispId(0x60040003)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+		[DispId(0x6004000E)]
+		string Name {
+            [return: MarshalAs(UnmanagedType.BStr)]
+            [DispId(0x6004000E)] get; }
+		[DispId(0x60040012)]
+		object Parent { [DispId(0x60040012)] [return: MarshalAs(UnmanagedType.IDispatch)] get; }
+		[DispId(0x60040013)]
+		msoBarPosition Position { [DispId(0x60040013)] get; }
+		[DispId(0x60040017)]
+		msoBarProtection Protection { [DispId(0x60040017)] get; [param: In] [DispId(0x60040017)] set; }
+		[DispId(0x6004001E)]
+		bool Visible { [DispId(0x6004001E)] get; }
+		[return: MarshalAs(UnmanagedType.Interface)]
+		[DispId(0x60040007)]
+		ICommandBarControl FindControl([Optional, MarshalAs(UnmanagedType.Struct)] object Type, [MarshalAs(UnmanagedType.Struct), Optional] object Id, [MarshalAs(UnmanagedType.Struct), Optional] object Tag, [MarshalAs(UnmanagedType.Struct), Optional] object Visible, [MarshalAs(UnmanagedType.Struct), Optional] object Recursive);
+	}
+
 	[Guid("000C0306-0000-0000-C000-000000000046"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
 	[ComImport]
 	internal interface ICommandBarControls

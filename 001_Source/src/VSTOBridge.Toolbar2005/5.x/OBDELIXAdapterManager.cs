@@ -4,7 +4,6 @@ using System.Runtime.InteropServices;
 using System.Text;
 using System.Reflection;
 using System.Collections;
-using ObroVik.ToolbarControls.MSDN;
 using Accessibility;
 namespace ObroVik.ToolbarControls
 {
