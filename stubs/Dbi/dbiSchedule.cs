@@ -408,7 +408,7 @@ namespace Dbi.WinControl.Schedule
                     TipsType = bar == null ? enumTipsType.OnList : enumTipsType.OnBar,
                     ScheduleItem = row,
                     TimeBarItem = bar,
-                    Text = bar == null ? row.GetCellText(0) : row.GetCellText(0) + Environment.NewLine + bar.Start.ToShortDateString() + " - " + bar.End.ToShortDateString()
+                    Text = bar == null ? row.Text.Replace(";", "  ") : row.GetCellText(0) + Environment.NewLine + bar.Start.ToShortDateString() + " - " + bar.End.ToShortDateString()
                 };
                 if (BeforeToolTips != null) BeforeToolTips(this, args);
                 text = args.Text;

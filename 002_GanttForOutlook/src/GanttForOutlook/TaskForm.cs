@@ -1876,11 +1876,11 @@ namespace GanttForOutlook
             {
                 this.viewType = (this.viewTypeList[cboViewType.SelectedIndex] as Dictionary<string, string>);
 
-                this.schView.Schedules[0].Start = schView.Schedules[0].Start;
-                this.schView.Schedules[0].End = schView.Schedules[0].End;
-                this.schView.Schedules[0].DisplayTimeLines = schView.Schedules[0].DisplayTimeLines;
-                this.schView.Schedules[0].TimeLineStart = schView.Schedules[0].TimeLineStart;
-                this.schView.Schedules[0].WeekendColor = schView.Schedules[0].WeekendColor;
+                this.schView.Schedules[cboViewType.SelectedIndex].Start = schView.Schedules[0].Start;
+                this.schView.Schedules[cboViewType.SelectedIndex].End = schView.Schedules[0].End;
+                this.schView.Schedules[cboViewType.SelectedIndex].DisplayTimeLines = schView.Schedules[0].DisplayTimeLines;
+                this.schView.Schedules[cboViewType.SelectedIndex].TimeLineStart = schView.Schedules[0].TimeLineStart;
+                this.schView.Schedules[cboViewType.SelectedIndex].WeekendColor = schView.Schedules[0].WeekendColor;
 
                 this.schView.Schedules[0].DateFormat = viewType["DateFormat"];
                 this.schView.Schedules[0].FirstDayOfWeek = this.GetFirstDayOfWeek(viewType["FirstDayOfWeek"]);

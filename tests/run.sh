@@ -1,0 +1,12 @@
+#!/usr/bin/env bash
+# Builds the solution and runs all tests under Mono and Xvfb, with a fresh HOME (so Mono's registry starts empty)
+# and, where CUPS is installed, a PDF printer as the default printer.
+set -euo pipefail
+cd "$(dirname "$0")/.."
+dotnet build GanttForOutlook.sln -nologo -v q
+runner="${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe"
+if [ -x /usr/sbin/cupsd ]; then
+  pgrep -x cupsd >/dev/null || /usr/sbin/cupsd
+  lpstat -d 2>/dev/null | grep -q 'destination: PDF' || { lpadmin -p PDF -v cups-pdf:/ -m lsb/usr/cups-pdf/CUPS-PDF_opt.ppd -E && lpadmin -d PDF; }
+fi
+HOME=$(mktemp -d) xvfb-run -a -s "-screen 0 1600x900x24" mono "$runner" tests/bin/Debug/net48/Tests.dll -parallel none "$@"
