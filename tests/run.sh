@@ -9,4 +9,5 @@ if [ -x /usr/sbin/cupsd ]; then
   pgrep -x cupsd >/dev/null || /usr/sbin/cupsd
   lpstat -d 2>/dev/null | grep -q 'destination: PDF' || { lpadmin -p PDF -v cups-pdf:/ -m lsb/usr/cups-pdf/CUPS-PDF_opt.ppd -E && lpadmin -d PDF; }
 fi
+export PDF_DIR="${PDF_DIR:-$(getent passwd "$(id -un)" | cut -d: -f6)/PDF}"
 HOME=$(mktemp -d) xvfb-run -a -s "-screen 0 1600x900x24" mono "$runner" tests/bin/Debug/net48/Tests.dll -parallel none "$@"

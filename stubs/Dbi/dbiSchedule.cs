@@ -589,8 +589,7 @@ namespace Dbi.WinControl.Schedule
                 else if (AlternateColor && i % 2 == 1 && !AltColorOdd.IsEmpty)
                     using (SolidBrush alternate = new SolidBrush(AltColorOdd))
                         g.FillRectangle(alternate, 0, top, listWidth, rowHeight);
-                Color color = row.ForeColor.IsEmpty ? ListForeColor : row.ForeColor;
-                using (SolidBrush fore = new SolidBrush(color))
+                using (SolidBrush fore = new SolidBrush(row.ForeColor.IsEmpty ? ListForeColor : row.ForeColor))
                 {
                     if (row.Items.Count > 0 || row.Parent == null)
                         g.DrawString(row.Text, row.Font ?? Font, fore, 2 + 12 * Depth(row), top + 4);
@@ -655,31 +654,36 @@ namespace Dbi.WinControl.Schedule
             document.BeginPrint += delegate { nextRow = 0; page = 0; };
             document.PrintPage += (sender, e) =>
             {
-                Graphics g = e.Graphics;
+                // each page is drawn as on screen into a picture (two pixels per 1/100 inch), then printed
                 Rectangle margins = e.MarginBounds;
-                float top = margins.Top;
-                using (Font title = new Font(Font.FontFamily, Font.Size + 6, FontStyle.Bold))
-                using (Font subTitle = new Font(Font.FontFamily, Font.Size + 2))
+                using (Bitmap picture = new Bitmap(margins.Width * 2, margins.Height * 2))
                 {
-                    g.DrawString(PrintTitle ?? "", title, Brushes.Black, margins.Left, top);
-                    top += title.GetHeight(g) + 2;
-                    g.DrawString(PrintSubTitle ?? "", subTitle, Brushes.Black, margins.Left, top);
-                    top += subTitle.GetHeight(g) + 8;
+                    using (Graphics g = Graphics.FromImage(picture))
+                    using (Font title = new Font(Font.FontFamily, Font.Size + 6, FontStyle.Bold))
+                    using (Font subTitle = new Font(Font.FontFamily, Font.Size + 2))
+                    {
+                        g.Clear(Color.White);
+                        g.ScaleTransform(2, 2);
+                        float top = 0;
+                        g.DrawString(PrintTitle ?? "", title, Brushes.Black, 0, top);
+                        top += title.GetHeight(g) + 2;
+                        g.DrawString(PrintSubTitle ?? "", subTitle, Brushes.Black, 0, top);
+                        top += subTitle.GetHeight(g) + 8;
+                        page++;
+                        float footer = Font.GetHeight(g) + 4;
+                        g.DrawString((PrintPageText ?? "") + page, Font, Brushes.Black, 0, margins.Height - footer);
+                        int width = Math.Max(ChartLeft + 50, ClientSize.Width - vScroll.Width);
+                        float scale = Math.Min(1f, margins.Width / (float)width);
+                        int rowsOnPage = Math.Max(1, (int)(((margins.Height - footer - top) / scale - HeaderHeight) / RowHeight));
+                        int rowCount = Rows().Count;
+                        g.TranslateTransform(0, top);
+                        g.ScaleTransform(scale, scale);
+                        Render(g, width, HeaderHeight + Math.Min(rowsOnPage, Math.Max(1, rowCount - nextRow)) * RowHeight, nextRow);
+                        nextRow += rowsOnPage;
+                        e.HasMorePages = nextRow < rowCount;
+                    }
+                    e.Graphics.DrawImage(picture, margins);
                 }
-                page++;
-                float footer = Font.GetHeight(g) + 4;
-                g.DrawString((PrintPageText ?? "") + page, Font, Brushes.Black, margins.Left, margins.Bottom - footer + 4);
-                int width = Math.Max(ChartLeft + 50, ClientSize.Width - vScroll.Width);
-                float scale = Math.Min(1f, margins.Width / (float)width);
-                int rowsOnPage = Math.Max(1, (int)(((margins.Bottom - footer - top) / scale - HeaderHeight) / RowHeight));
-                int rowCount = Rows().Count;
-                GraphicsState state = g.Save();
-                g.TranslateTransform(margins.Left, top);
-                g.ScaleTransform(scale, scale);
-                Render(g, width, HeaderHeight + Math.Min(rowsOnPage, Math.Max(1, rowCount - nextRow)) * RowHeight, nextRow);
-                g.Restore(state);
-                nextRow += rowsOnPage;
-                e.HasMorePages = nextRow < rowCount;
             };
             return document;
         }
