@@ -7,6 +7,7 @@ dotnet build GanttForOutlook.sln -nologo -v q
 runner="${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe"
 if [ -x /usr/sbin/cupsd ]; then
   pgrep -x cupsd >/dev/null || /usr/sbin/cupsd
+  for i in $(seq 20); do lpstat -r >/dev/null 2>&1 && break; sleep 0.5; done
   lpstat -d 2>/dev/null | grep -q 'destination: PDF' || { lpadmin -p PDF -v cups-pdf:/ -m lsb/usr/cups-pdf/CUPS-PDF_opt.ppd -E && lpadmin -d PDF; }
 fi
 export PDF_DIR="${PDF_DIR:-$(getent passwd "$(id -un)" | cut -d: -f6)/PDF}"
