@@ -421,32 +421,31 @@ namespace Dbi.WinControl.Schedule
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
-            UpdateScrollBars();
-            Render(e.Graphics, ClientSize.Width - vScroll.Width, ClientSize.Height - hScroll.Height, vScroll.Value);
+            List<dbiScheduleItem> rows = Rows();
+            UpdateScrollBars(rows.Count);
+            Render(e.Graphics, rows, ClientSize.Width - vScroll.Width, ClientSize.Height - hScroll.Height, vScroll.Value);
             if (drag == Drag.Splitter)
                 e.Graphics.DrawLine(Pens.Black, dragX, 0, dragX, Height);
             if (drag == Drag.Insert && Math.Abs(dragX - downX) >= 3)
                 e.Graphics.DrawRectangle(Pens.Black, Math.Min(dragX, downX), HeaderHeight, Math.Abs(dragX - downX), Height - HeaderHeight);
         }
 
-        private void UpdateScrollBars()
+        private void UpdateScrollBars(int rows)
         {
             dbiScheduleObject ruler = ActiveRuler;
             int visible = (int)((ClientSize.Width - vScroll.Width - ChartLeft) * UnitDays / timeDistance / StepDays);
             hScroll.Maximum = Math.Max(0, (int)((ruler.End - ruler.Start).TotalDays / StepDays));
             hScroll.LargeChange = Math.Max(1, visible);
             hScroll.Value = Math.Max(0, Math.Min(hScroll.Maximum, (int)((viewStart - ruler.Start).TotalDays / StepDays)));
-            int rows = Rows().Count;
             vScroll.LargeChange = Math.Max(1, (ClientSize.Height - hScroll.Height - HeaderHeight) / RowHeight);
             vScroll.Maximum = Math.Max(0, rows - 1);
             vScroll.Value = Math.Max(0, Math.Min(vScroll.Value, Math.Max(0, rows - vScroll.LargeChange)));
         }
 
         /// <summary>Draws ruler, list, chart and bars into width x height from firstRow on.</summary>
-        private void Render(Graphics g, int width, int height, int firstRow)
+        private void Render(Graphics g, List<dbiScheduleItem> rows, int width, int height, int firstRow)
         {
             dbiScheduleObject ruler = ActiveRuler;
-            List<dbiScheduleItem> rows = Rows();
             int header = HeaderHeight, rowHeight = RowHeight, chartLeft = ChartLeft;
             Rectangle chart = new Rectangle(chartLeft, header, Math.Max(1, width - chartLeft), Math.Max(1, height - header));
             using (SolidBrush back = new SolidBrush(BackColor))
@@ -525,7 +524,6 @@ namespace Dbi.WinControl.Schedule
                 case enumTimeType.Hours: return "yyyyMMdd";
                 case enumTimeType.Days:
                 case enumTimeType.Weeks: return "yyyyMM";
-                case enumTimeType.Months: return "yyyy";
                 default: return "yyyy";
             }
         }
@@ -675,12 +673,12 @@ namespace Dbi.WinControl.Schedule
                         int width = Math.Max(ChartLeft + 50, ClientSize.Width - vScroll.Width);
                         float scale = Math.Min(1f, margins.Width / (float)width);
                         int rowsOnPage = Math.Max(1, (int)(((margins.Height - footer - top) / scale - HeaderHeight) / RowHeight));
-                        int rowCount = Rows().Count;
+                        List<dbiScheduleItem> rows = Rows();
                         g.TranslateTransform(0, top);
                         g.ScaleTransform(scale, scale);
-                        Render(g, width, HeaderHeight + Math.Min(rowsOnPage, Math.Max(1, rowCount - nextRow)) * RowHeight, nextRow);
+                        Render(g, rows, width, HeaderHeight + Math.Min(rowsOnPage, Math.Max(1, rows.Count - nextRow)) * RowHeight, nextRow);
                         nextRow += rowsOnPage;
-                        e.HasMorePages = nextRow < rowCount;
+                        e.HasMorePages = nextRow < rows.Count;
                     }
                     e.Graphics.DrawImage(picture, margins);
                 }
