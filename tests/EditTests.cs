@@ -82,6 +82,23 @@ namespace Tests
         }
 
         [Fact]
+        public void DeleteAfterClickingAListRowDeletesThatRowsTaskNotTheBarClickedBefore()
+        {
+            using (Gantt gantt = new Gantt())
+            {
+                Point bar = gantt.At("Specification", Dec.AddDays(4));
+                gantt.Mouse("OnMouseDown", bar.X, bar.Y);
+                gantt.Mouse("OnMouseUp", bar.X, bar.Y);
+                gantt.Mouse("OnMouseDown", 10, gantt.Y(gantt.Row("Design review")));
+
+                Gantt.Answer(DialogResult.Yes);
+                gantt.Invoke("OnKeyUp", new KeyEventArgs(Keys.Delete));
+                Assert.Null(gantt.Task("Design review"));
+                Assert.NotNull(gantt.Task("Specification"));
+            }
+        }
+
+        [Fact]
         public void DoubleClickOpensTheTask()
         {
             using (Gantt gantt = new Gantt())

@@ -1819,6 +1819,7 @@ namespace GanttForOutlook
         private void schView_ListClick(object sender, Dbi.WinControl.Schedule.ListClickEventArgs e)
         {
             this.objSelectedScheduleItem = e.ScheduleItem;
+            this.objSelectedTimeBar = null;
         }
 
         public void PrintSchedule()
