@@ -41,6 +41,11 @@ namespace Tests
                 Assert.Equal("2026-12-17", (string)gantt.Task("Feedback").Attribute("due"));
 
                 Gantt.Answer(DialogResult.No);
+                gantt.Drag(gantt.At("Feedback", Dec.AddDays(19)), gantt.At("Feedback", Dec.AddDays(20)).X);
+                Assert.Single(gantt.Row("Feedback").TimeBars);
+                Assert.Equal("2026-12-15", (string)gantt.Task("Feedback").Attribute("start"));
+
+                Gantt.Answer(DialogResult.No);
                 gantt.Drag(gantt.At("Ben Carter", Dec.AddDays(2)), gantt.At("Ben Carter", Dec.AddDays(3)).X);
                 Assert.Single(gantt.Row("Ben Carter").TimeBars);
                 Assert.Equal(5, XDocument.Load(gantt.StorePath).Root.Elements("task").Count());

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using GanttForOutlook;
 using Microsoft.Office.Interop.Outlook;
+using Microsoft.Win32;
 using Xunit;
 
 namespace Tests
@@ -41,6 +42,8 @@ namespace Tests
             task.Status = OlTaskStatus.olTaskWaiting;
             GlobalProperties.TaskColumnsSelected = "0;0;0;0;0;-1;0;-1;0";
             Assert.Equal("1 hour;Waiting", Utilities.SetColumnsValues(task));
+            task.ActualWork = 90;
+            Assert.Equal("1.5 hours;Waiting", Utilities.SetColumnsValues(task));
         }
 
         [Fact]
@@ -54,6 +57,23 @@ namespace Tests
             task.Complete = true;
             string today = DateTime.Today.ToString("yyyy-MM-dd");
             Assert.Equal("Plan;" + today + ";" + today + ";;;2 days;1 week;Completed;", Utilities.SetColumnsValues(task));
+            task.ActualWork = 30;
+            Assert.Equal("Plan;" + today + ";" + today + ";;;0.1 day;1 week;Completed;", Utilities.SetColumnsValues(task));
+        }
+
+        [Fact]
+        public void DefaultBrowserPathFromAQuotedOrAPlainCommandOrNone()
+        {
+            Registry.ClassesRoot.DeleteSubKeyTree("htmlfile", false);
+            Assert.Equal("", Utilities.GetDefaultBrowserPath());
+            using (RegistryKey key = Registry.ClassesRoot.CreateSubKey(@"htmlfile\shell\open\command"))
+            {
+                key.SetValue(null, "\"C:\\Program Files\\Browser\\browser.exe\" -- \"%1\"");
+                Assert.Equal(@"C:\Program Files\Browser\browser.exe", Utilities.GetDefaultBrowserPath());
+                key.SetValue(null, @"C:\Browser\browser.exe %1");
+                Assert.Equal(@"C:\Browser\browser.exe", Utilities.GetDefaultBrowserPath());
+            }
+            Registry.ClassesRoot.DeleteSubKeyTree("htmlfile", false);
         }
     }
 }

@@ -104,6 +104,9 @@ namespace Tests
 
                 gantt.Get<DateTimePicker>("dateTo").Value = new DateTime(2026, 12, 5);
                 Assert.Equal(new[] { "Anna Berg", "  Specification" }, gantt.Rows());
+                gantt.Click("btnUpdate");
+                Assert.Equal(new DateTime(2026, 12, 5), gantt.Get<DateTimePicker>("dateTo").Value);
+                Assert.Equal(new[] { "Anna Berg", "  Specification" }, gantt.Rows());
             }
         }
 

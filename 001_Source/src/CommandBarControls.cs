@@ -39,7 +39,7 @@ namespace ObroVik.ToolbarControls
 		[DispId(0)]
 		ICommandBarControl this[object Index] { [DispId(0)] [return: MarshalAs(UnmanagedType.Interface)] get; }
 		[DispId(-4)]
-		[return: MarshalAs(UnmanagedType.CustomMarshaler, MarshalType="")]
+		[return: MarshalAs(UnmanagedType.CustomMarshaler, MarshalTypeRef=typeof(System.Runtime.InteropServices.CustomMarshalers.EnumeratorToEnumVariantMarshaler))]
 		IEnumerator GetEnumerator();
 		[DispId(0x60030004)]
 		ICommandBar Parent { [return: MarshalAs(UnmanagedType.Interface)] [DispId(0x60030004)] get; }

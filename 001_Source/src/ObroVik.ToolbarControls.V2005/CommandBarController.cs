@@ -130,7 +130,7 @@ namespace ObroVik.ToolbarControls
                         this.owner.callWndProcHook.OnHookMessage -= new Win32API.WndHookMessageEvent(this.callWndProcHook_OnHookMessage);
                     this.owner = null;
                     if (this.receiverWindow != null)
-                        this.receiverWindow.ReleaseHandle();
+                        this.receiverWindow.DestroyHandle();
                     Disconnect();
                 }
                 GC.SuppressFinalize(this);
@@ -144,6 +144,8 @@ namespace ObroVik.ToolbarControls
         private void timerElapsed(object sender, System.EventArgs e)
         {
             timer.Enabled = false;
+            this.hwndCommandBar = IntPtr.Zero;
+            this.commandBarName = this.owner.CommandBarName;
             Win32API.EnumChildWindows(this.owner.HostWindowHWND, new Win32API.EnumChildWindowsDelegate(this.EnumChildWindowsCallback), 0);
             if (this.hwndCommandBar == IntPtr.Zero)
                 Win32API.EnumChildWindows(IntPtr.Zero, new Win32API.EnumChildWindowsDelegate(this.EnumChildWindowsCallback), this.owner.HostWindowHWND.ToInt32());
@@ -154,6 +156,8 @@ namespace ObroVik.ToolbarControls
                 this.owner.CommandBarHWND = this.hwndCommandBar;
                 this.owner.Show();
             }
+            else
+                timer.Enabled = true;
         }
         #endregion
 

@@ -131,6 +131,7 @@ namespace GanttForOutlook
                 this.txtFileName.Text = dialog.FileName;
                 this.cboFormat.SelectedIndex = dialog.FilterIndex - 1;
             }
+            dialog.Dispose();
         }
 
         private void btnCreate_Click(object sender, EventArgs e)

@@ -924,7 +924,7 @@ namespace GanttForOutlook
 
         private void btnZoomOut_Click(object sender, EventArgs e)
         {
-            schView.TimeDistance = schView.TimeDistance - 10;
+            schView.TimeDistance = Math.Max(10, schView.TimeDistance - 10);
             schView.GridFrequency = schView.TimeDistance;
         }
 
@@ -1071,6 +1071,7 @@ namespace GanttForOutlook
 
                         this.objSelectedScheduleItem = null;
                         this.objSelectedTimeBar = null;
+                        if (!this.isBuildProcess) this.BuildView();
 
                     }
 
@@ -1434,7 +1435,7 @@ namespace GanttForOutlook
                                                 {
                                                     if (taskItem.Categories != null)
                                                     {
-                                                        String[] tskCategories = taskItem.Categories.Split(';');
+                                                        String[] tskCategories = taskItem.Categories.Split(taskItem.Categories.Contains(";") ? ';' : ',');
 
                                                         Boolean blnItemFound = false;
                                                         
@@ -1569,8 +1570,11 @@ namespace GanttForOutlook
                         break;
                 }
 
-                this.dateFrom.Value = schobj.Start;
-                this.dateTo.Value = schobj.End;
+                if (this.cboDateRange.SelectedIndex == 0)
+                {
+                    this.dateFrom.Value = schobj.Start;
+                    this.dateTo.Value = schobj.End;
+                }
 
                 if (GlobalProperties.Option_DisplayWeekendColor)
                 {
@@ -1749,6 +1753,7 @@ namespace GanttForOutlook
                     e.ScheduleItem.SetCellText(2, e.TimeBarItem.End.AddDays(-1).ToShortDateString());
                     return;
                 }
+                e.AllowInsert = false;
             }
             else
             {
@@ -1803,10 +1808,10 @@ namespace GanttForOutlook
                         e.ScheduleItem.TimeBars.Add(ticket);
                         taskObj = (Microsoft.Office.Interop.Outlook.TaskItem)theOutlookAppObj.GetNamespace("MAPI").GetItemFromID(ticket.EntryID, ticket.Cargo);
                         taskObj.StartDate = e.TimeBarItem.Start.Date;
-                        taskObj.DueDate = e.TimeBarItem.End.Date;
+                        taskObj.DueDate = e.TimeBarItem.End.Date.AddDays(-1);
                         taskObj.Save();
                         e.ScheduleItem.SetCellText(1, e.TimeBarItem.Start.ToShortDateString());
-                        e.ScheduleItem.SetCellText(2, e.TimeBarItem.End.ToShortDateString());
+                        e.ScheduleItem.SetCellText(2, e.TimeBarItem.End.AddDays(-1).ToShortDateString());
 
                         return;
                     }

@@ -24,6 +24,7 @@ namespace GanttForOutlook
                     subkey2.SetValue("Key 1", EncDec.Encrypt(System.DateTime.Today.Day + "-" + System.DateTime.Today.Month+"-"+System.DateTime.Today.Year, Key));
                     subkey2.SetValue("Key 2", "");
                     subkey2.SetValue("Key 3", "");
+                    subkey2.Close();
 
                     subkey2 = subkey.CreateSubKey("Options");
                     subkey2.SetValue("MoveWithCalendarDateChange", "0");
@@ -46,6 +47,8 @@ namespace GanttForOutlook
                     subkey2.SetValue("GroupBy", "0");
                     subkey2.SetValue("SortBy", "0");
                     subkey2.SetValue("SortByAscDesc", "0");
+                    subkey2.Close();
+                    subkey.Close();
                 }
 
                 subkey = Registry.CurrentUser.OpenSubKey("Software\\TorteVio\\GanttForOutlook");
@@ -77,6 +80,8 @@ namespace GanttForOutlook
                     GlobalProperties.TaskColumnsSelected += ";0";
                     GlobalProperties.TaskColumnsWidth += ";0";
                 }
+                subkey2.Close();
+                subkey.Close();
 
             }
             catch (System.Exception ex)
@@ -116,6 +121,8 @@ namespace GanttForOutlook
                 subkey2.SetValue("GroupBy", GlobalProperties.GroupBy);
                 subkey2.SetValue("SortBy", GlobalProperties.SortBy);
                 subkey2.SetValue("SortByAscDesc", GlobalProperties.SortByAscDesc);
+                subkey2.Close();
+                subkey.Close();
 
             }
             catch (System.Exception ex)
@@ -312,8 +319,8 @@ namespace GanttForOutlook
             if (minutesValue > 0)
             {
                 int minutes = minutesValue;
-                double hours = minutesValue / 60;
-                double days = minutesValue / 60;
+                double hours = minutesValue / 60.0;
+                double days = minutesValue / 60.0;
                 if (days > 0)
                 {
                     days = days / 8;
@@ -327,8 +334,8 @@ namespace GanttForOutlook
                     case 0:
                         if (hours >= 1)
                         {
-                            timeValue = hours.ToString();
-                            if ((int)hours > 1)
+                            timeValue = hours.ToString("0.#");
+                            if (hours > 1)
                             {
                                 timeValue += " hours";
                             }
@@ -406,11 +413,12 @@ namespace GanttForOutlook
             string urlAssociation = @"htmlfile\shell\open\command";
             RegistryKey browserKey = Registry.ClassesRoot.OpenSubKey(urlAssociation, false);
 
-            // Get the path to the browser
-            string browserPath = (string)browserKey.GetValue(null, null);
+            // Get the path to the browser, empty when none is registered
+            string browserPath = browserKey == null ? "" : (string)browserKey.GetValue(null, "");
+            if (browserKey != null) browserKey.Close();
 
-            // Returns path of the program
-            return browserPath.Split(new char[] { '\"' })[1];
+            // Returns path of the program: the quoted part, else the part before the first space
+            return browserPath.StartsWith("\"") ? browserPath.Split(new char[] { '\"' })[1] : browserPath.Split(' ')[0];
         }
     }
 }

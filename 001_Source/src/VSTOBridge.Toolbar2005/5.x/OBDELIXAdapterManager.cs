@@ -254,8 +254,8 @@ namespace ObroVik.ToolbarControls
 						try
 						{
 							object application = this.addinModule.GetType().InvokeMember("HostApplication",BindingFlags.GetProperty, null, this.addinModule, null);
-							explorers = application.GetType().InvokeMember("Inspectors", BindingFlags.GetProperty, null, application, null);
-							inspectors = application.GetType().InvokeMember("Explorers", BindingFlags.GetProperty, null, application, null);
+							explorers = application.GetType().InvokeMember("Explorers", BindingFlags.GetProperty, null, application, null);
+							inspectors = application.GetType().InvokeMember("Inspectors", BindingFlags.GetProperty, null, application, null);
 						}
 						catch(Exception){}
 						if(explorers != null)
@@ -270,7 +270,7 @@ namespace ObroVik.ToolbarControls
 								Marshal.ReleaseComObject(explorers);
 							}						
 						}
-						if(inspectors != null)
+						if(inspectors != null && Convert.ToInt32(inspectors.GetType().InvokeMember("Count", BindingFlags.GetProperty, null, inspectors, null)) > 0)
 							this.allowCreation = true;
 					}
 					CreateNETControl(control, controlInstance);
@@ -626,7 +626,7 @@ namespace ObroVik.ToolbarControls
 
 		internal void AddPPTControls()
 		{
-			for(int i = 0; i < this.pptControls.Count; i++)
+			for(int i = 0, count = this.pptControls.Count; i < count; i++)
 				CreateNETControl(this.pptControls[i].control, this.pptControls[i].msoControl);
 			this.pptControls.Dispose();
 			this.pptControls = null;

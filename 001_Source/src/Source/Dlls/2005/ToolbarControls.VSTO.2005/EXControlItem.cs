@@ -105,6 +105,8 @@ namespace ObroVik.ToolbarControls
 				owner.Remove(this);
 			
 				if(container != null) container.Dispose();
+				if(controlObj != null) Marshal.ReleaseComObject(controlObj);
+				controlObj = null;
 
 				owner = null;
 				control = null;
