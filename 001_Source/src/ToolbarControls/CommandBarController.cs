@@ -71,7 +71,7 @@ namespace ObroVik.ToolbarControls
             if (AMsg.message == (int)Win32API.WindowsMessages.WM_WINDOWPOSCHANGED)
             {
                 Win32API.WINDOWPOS pos = (Win32API.WINDOWPOS)Marshal.PtrToStructure(new IntPtr(AMsg.lParam), typeof(Win32API.WINDOWPOS));
-                if (this.connected && ((pos.flags & (uint)0x40) == (uint)0x40))
+                if (this.connected && ((pos.flags & 0x40) == 0x40))
                 {
                     System.Text.StringBuilder className = new System.Text.StringBuilder(255);
                     Win32API.GetClassName(new IntPtr(AMsg.hWnd), className, 255);
@@ -171,20 +171,20 @@ namespace ObroVik.ToolbarControls
                 isWindowUnicode = Win32API.IsWindowUnicode(_windowHWND);
                 if (isWindowUnicode)
                 {
-                    _windowDefProc = (IntPtr)Win32API.GetWindowLongW(_windowHWND, (int)Win32API.GWL.GWL_WNDPROC);
+                    _windowDefProc = (IntPtr)Win32API.GetWindowLongW(_windowHWND, Win32API.GWL_WNDPROC);
                     if (_windowDefProc != IntPtr.Zero)
                     {
-                        Win32API.SetWindowLongW(_windowHWND, (int)Win32API.GWL.GWL_WNDPROC, _windowWndProc);
+                        Win32API.SetWindowLongW(_windowHWND, Win32API.GWL_WNDPROC, _windowWndProc);
                         this.hidden = !Win32API.IsWindowVisible(_windowHWND);
                         this.connected = true;
                     }
                 }
                 else
                 {
-                    _windowDefProc = (IntPtr)Win32API.GetWindowLong(_windowHWND, (int)Win32API.GWL.GWL_WNDPROC);
+                    _windowDefProc = (IntPtr)Win32API.GetWindowLong(_windowHWND, Win32API.GWL_WNDPROC);
                     if (_windowDefProc != IntPtr.Zero)
                     {
-                        Win32API.SetWindowLong(_windowHWND, (int)Win32API.GWL.GWL_WNDPROC, _windowWndProc);
+                        Win32API.SetWindowLong(_windowHWND, Win32API.GWL_WNDPROC, _windowWndProc);
                         this.hidden = !Win32API.IsWindowVisible(_windowHWND);
                         this.connected = true;
                     }
@@ -201,11 +201,11 @@ namespace ObroVik.ToolbarControls
                 {
                     if (isWindowUnicode)
                     {
-                        Win32API.SetWindowLongW(_windowHWND, (int)Win32API.GWL.GWL_WNDPROC, (int)_windowDefProc);
+                        Win32API.SetWindowLongW(_windowHWND, Win32API.GWL_WNDPROC, (int)_windowDefProc);
                     }
                     else
                     {
-                        Win32API.SetWindowLong(_windowHWND, (int)Win32API.GWL.GWL_WNDPROC, (int)_windowDefProc);
+                        Win32API.SetWindowLong(_windowHWND, Win32API.GWL_WNDPROC, (int)_windowDefProc);
                     }
                     _windowHWND = IntPtr.Zero;
                     this.connected = false;
@@ -255,7 +255,7 @@ namespace ObroVik.ToolbarControls
                         return Win32API.CallWindowProc(_windowDefProc, hwnd, uMsg, wParam, lParam);
                     case Win32API.WindowsMessages.WM_WINDOWPOSCHANGED:
                         Win32API.WINDOWPOS pos = (Win32API.WINDOWPOS)Marshal.PtrToStructure(lParam, typeof(Win32API.WINDOWPOS));
-                        if ((pos.flags & (uint)0x80) == (uint)0x80)
+                        if ((pos.flags & 0x80) == 0x80)
                         {
                             bool isConnected = (bool)owner.CommandBar.GetType().InvokeMember("IsConnected", System.Reflection.BindingFlags.GetProperty, null, owner.CommandBar, null);
                             if (isConnected)
@@ -267,7 +267,7 @@ namespace ObroVik.ToolbarControls
                                     this.timer.Enabled = true;
                             }
                         }
-                        if ((pos.flags & (uint)0x40) == (uint)0x40)
+                        if ((pos.flags & 0x40) == 0x40)
                         {
                             this.hidden = false;
                             windowText = new StringBuilder(255);

@@ -152,7 +152,7 @@ namespace ObroVik.ToolbarControls
 			hwndCommandBar = IntPtr.Zero;
 
 			commandBarName = manager.pptControls[0].commandBarName;
-			Win32API.EnumThreadWindows(Win32API.GetCurrentThreadId(), new Win32API.EnumThreadWindowsDelegate(EnumThreadWindowsCallback), (int)0);
+			Win32API.EnumThreadWindows(Win32API.GetCurrentThreadId(), new Win32API.EnumThreadWindowsDelegate(EnumThreadWindowsCallback), 0);
 
 			if (hwndCommandBar != IntPtr.Zero)
 			{

@@ -462,7 +462,7 @@ namespace ObroVik.ToolbarControls
 		{
 			foreach (EXCommandBarItem cmdItem in Owner.Owner)
 			{
-				if ((IntPtr)cmdItem.HostWindowHWND == hostWindowHandle)
+				if (cmdItem.HostWindowHWND == hostWindowHandle)
 				{
 					foreach (EXControlItem control in cmdItem)
 					{

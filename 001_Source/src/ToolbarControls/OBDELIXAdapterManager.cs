@@ -11,7 +11,7 @@ namespace ObroVik.ToolbarControls
     {
 		private bool disposed = false;
 		private static OBDELIXAdapterManager manager = null;
-		private nint hwndCommandBar = IntPtr.Zero;
+		private IntPtr hwndCommandBar = IntPtr.Zero;
 		private static string WM_DELETE_PROC_IN_HOOKS_CHAIN = "WM_DELETE_PROC_IN_HOOKS_CHAIN";
 		internal static uint msgDeletedProcInHooksChain = 0;
 		private static string WM_WIN_PROC_IS_OBDELIX_WIN_PROC = "WM_WIN_PROC_IS_OBDELIX_WIN_PROC";
@@ -21,7 +21,7 @@ namespace ObroVik.ToolbarControls
 		private const int olExplorerClass = 34;
 		//---------------------------------------
 		private string _commandBarName = string.Empty;
-		private nint activeWindow = IntPtr.Zero;
+		private IntPtr activeWindow = IntPtr.Zero;
 		private IntPtr activeExplorer = IntPtr.Zero, activeInspector = IntPtr.Zero;
 		private string hostVersion = string.Empty;
 		private OBDELIXOfficeHostApp hostApp;
@@ -180,9 +180,9 @@ namespace ObroVik.ToolbarControls
 					EXCommandBarItem exItem = IndexOf((cmdBar.GetType().Name == "OBDELIXOlInspectorCommandBar" ? this.activeInspector : this.activeExplorer), cmdBarName);
 					if(exItem != null)
 					{
-						EXControlItem exItem_1 = exItem.IndexOf(control);
-						if(exItem_1 != null)
-							return exItem_1.Container.Instance;
+						EXControlItem controlItem = exItem.IndexOf(control);
+						if(controlItem != null)
+							return controlItem.Container.Instance;
 					}
 				}
 				else
@@ -198,9 +198,9 @@ namespace ObroVik.ToolbarControls
 						exItem = IndexOf(GetCommandBar(control));
 					if(exItem != null)
                     {
-						EXControlItem exItem_1 = exItem.IndexOf(control);
-						if(exItem_1 != null)
-							return exItem_1.Container.Instance;
+						EXControlItem controlItem = exItem.IndexOf(control);
+						if(controlItem != null)
+							return controlItem.Container.Instance;
                     }
                 }
 				return null;
@@ -223,12 +223,12 @@ namespace ObroVik.ToolbarControls
 						{
 							if(this.HostApp == OBDELIXOfficeHostApp.ohaOutlook)
 							{
-								object cbV = GetCommandBar(control);
-								ICommandBar cv = (ICommandBar) cbV.GetType().InvokeMember("CommandBarObj", BindingFlags.GetProperty, null, cbV, null);
-								if(cv != null)
+								object cmdBar = GetCommandBar(control);
+								ICommandBar commandBarObj = (ICommandBar) cmdBar.GetType().InvokeMember("CommandBarObj", BindingFlags.GetProperty, null, cmdBar, null);
+								if(commandBarObj != null)
 								{
-									int class_ = (int) cv.Parent.GetType().InvokeMember("Class", BindingFlags.GetProperty, null, cv.Parent, null);
-									if(class_ != olExplorerClass)
+									int parentClass = (int) commandBarObj.Parent.GetType().InvokeMember("Class", BindingFlags.GetProperty, null, commandBarObj.Parent, null);
+									if(parentClass != olExplorerClass)
 										return null;
 								}
 								else
@@ -493,32 +493,32 @@ namespace ObroVik.ToolbarControls
 				visible = true;
 			}
 			ICommandBarControl controlInstance = null;
-			object cbV = GetCommandBar(control);
-			ICommandBar cv = (ICommandBar) cbV.GetType().InvokeMember("CommandBarObj", BindingFlags.GetProperty, null, cbV, null);
+			object cmdBar = GetCommandBar(control);
+			ICommandBar commandBarObj = (ICommandBar) cmdBar.GetType().InvokeMember("CommandBarObj", BindingFlags.GetProperty, null, cmdBar, null);
 			string tag = (string) control.GetType().InvokeMember("ControlTag", BindingFlags.GetProperty, null, control, null);
 			object temporary = control.GetType().InvokeMember("Temporary", BindingFlags.GetProperty, null, control, null);
 			object parameter = control.GetType().InvokeMember("Parameter", BindingFlags.GetProperty, null, control, null);
 			bool beginGroup = (bool) control.GetType().InvokeMember("BeginGroup", BindingFlags.GetProperty, null, control, null);
 			Control cntl = (Control)control.GetType().InvokeMember("Control", BindingFlags.GetProperty, null, control, null);
-			controlInstance = cv.FindControl(MsoControlType.msoControlButton, null, tag, Type.Missing, true);
+			controlInstance = commandBarObj.FindControl(MsoControlType.msoControlButton, null, tag, Type.Missing, true);
 			if(controlInstance == null)
 			{
 				try
 				{
-					controlInstance = cv.Controls.Add(MsoControlType.msoControlButton, Type.Missing, parameter, Type.Missing, temporary);
+					controlInstance = commandBarObj.Controls.Add(MsoControlType.msoControlButton, Type.Missing, parameter, Type.Missing, temporary);
 					controlInstance.Tag = tag;
 					controlInstance.BeginGroup = beginGroup;
 					controlInstance.Visible = visible;
 					controlInstance.Enabled = false;
-					if (cv.Position == msoBarPosition.msoBarLeft || cv.Position == msoBarPosition.msoBarRight)
+					if (commandBarObj.Position == msoBarPosition.msoBarLeft || commandBarObj.Position == msoBarPosition.msoBarRight)
                     {
-						int heightV = controlInstance.Height;
-						int widthV = controlInstance.Width;
-						if (heightV < cntl.Width)
+						int height = controlInstance.Height;
+						int width = controlInstance.Width;
+						if (height < cntl.Width)
                         {
 							controlInstance.Height = cntl.Width;
                         }
-						if (widthV < cntl.Height)
+						if (width < cntl.Height)
                         {
 							controlInstance.Width = cntl.Height;
                         }
@@ -541,11 +541,11 @@ namespace ObroVik.ToolbarControls
 							(string) controlInstance.Application.GetType().InvokeMember("Name", BindingFlags.GetProperty, null, controlInstance.Application, null);
 						needCommandBarRestore = appName.ToUpper().IndexOf("OUTLOOK") == -1;
                     }
-					msoBarProtection protection = (msoBarProtection)((int)msoBarProtection.msoBarNoChangeDock |
-						(int)msoBarProtection.msoBarNoResize | (int)msoBarProtection.msoBarNoCustomize |
-						(needCommandBarRestore ? (int) msoBarProtection.msoBarNoChangeVisible : (int) msoBarProtection.msoBarNoCustomize)); 
-					if(cv.Protection != protection)
-						cv.Protection = protection;
+					msoBarProtection protection = msoBarProtection.msoBarNoChangeDock |
+						msoBarProtection.msoBarNoResize | msoBarProtection.msoBarNoCustomize |
+						(needCommandBarRestore ? msoBarProtection.msoBarNoChangeVisible : msoBarProtection.msoBarNoCustomize);
+					if(commandBarObj.Protection != protection)
+						commandBarObj.Protection = protection;
 				}
 				catch
 				{
@@ -590,8 +590,8 @@ namespace ObroVik.ToolbarControls
 				IntPtr childHandle = Win32API.GetWindow(hwnd, GW_CHILD);
 				if(childHandle != IntPtr.Zero)
 				{
-					Win32API.EnumChildWindowsDelegate childWindowsDelegaute = new Win32API.EnumChildWindowsDelegate(EnumChildWindowsCallback);
-					Win32API.EnumChildWindows(hwnd, childWindowsDelegaute, lParam);
+					Win32API.EnumChildWindowsDelegate childWindowsDelegate = new Win32API.EnumChildWindowsDelegate(EnumChildWindowsCallback);
+					Win32API.EnumChildWindows(hwnd, childWindowsDelegate, lParam);
 					if(this.hwndCommandBar != IntPtr.Zero)
 						return false;
 				}
@@ -650,8 +650,8 @@ namespace ObroVik.ToolbarControls
 						this.hwndCommandBar = IntPtr.Zero;
 						this._commandBarName = msoControl.Parent.Name;
 						uint threadId = Win32API.GetCurrentThreadId();
-						Win32API.EnumThreadWindowsDelegate windowsDelegaute = new Win32API.EnumThreadWindowsDelegate(EnumThreadWindowsCallback);
-						Win32API.EnumThreadWindows(threadId, windowsDelegaute, 0);
+						Win32API.EnumThreadWindowsDelegate windowsDelegate = new Win32API.EnumThreadWindowsDelegate(EnumThreadWindowsCallback);
+						Win32API.EnumThreadWindows(threadId, windowsDelegate, 0);
 						cmdBarHandle = this.hwndCommandBar;
 					}
 					else
@@ -662,8 +662,8 @@ namespace ObroVik.ToolbarControls
 							this.hwndCommandBar = IntPtr.Zero;
 							this._commandBarName = msoControl.Parent.Name;
 							uint threadId = Win32API.GetCurrentThreadId();
-							Win32API.EnumThreadWindowsDelegate windowsDelegaute = new Win32API.EnumThreadWindowsDelegate(EnumThreadWindowsCallback);
-							Win32API.EnumThreadWindows(threadId, windowsDelegaute, 0);
+							Win32API.EnumThreadWindowsDelegate windowsDelegate = new Win32API.EnumThreadWindowsDelegate(EnumThreadWindowsCallback);
+							Win32API.EnumThreadWindows(threadId, windowsDelegate, 0);
 							if (this.hwndCommandBar == IntPtr.Zero)
 							{
 								if (this.pptControls == null)
@@ -698,8 +698,8 @@ namespace ObroVik.ToolbarControls
 							{
 								this.hwndCommandBar = IntPtr.Zero;
 								this._commandBarName = msoControl.Parent.Name;
-								Win32API.EnumChildWindowsDelegate childWindowsDelegaute = new Win32API.EnumChildWindowsDelegate(EnumChildWindowsCallback);
-								Win32API.EnumChildWindows(this.activeExplorer, childWindowsDelegaute, 1);
+								Win32API.EnumChildWindowsDelegate childWindowsDelegate = new Win32API.EnumChildWindowsDelegate(EnumChildWindowsCallback);
+								Win32API.EnumChildWindows(this.activeExplorer, childWindowsDelegate, 1);
 								cmdBarHandle = this.hwndCommandBar;
 								if(this.hwndCommandBar == IntPtr.Zero)
 								{
@@ -718,8 +718,8 @@ namespace ObroVik.ToolbarControls
 							{
 								this.hwndCommandBar = IntPtr.Zero;
 								this._commandBarName = msoControl.Parent.Name;
-								Win32API.EnumChildWindowsDelegate childWindowsDelegaute = new Win32API.EnumChildWindowsDelegate(EnumChildWindowsCallback);
-								Win32API.EnumChildWindows(this.activeInspector, childWindowsDelegaute, 0);
+								Win32API.EnumChildWindowsDelegate childWindowsDelegate = new Win32API.EnumChildWindowsDelegate(EnumChildWindowsCallback);
+								Win32API.EnumChildWindows(this.activeInspector, childWindowsDelegate, 0);
 								cmdBarHandle = this.hwndCommandBar;
 							}
 							else
@@ -799,16 +799,16 @@ namespace ObroVik.ToolbarControls
 
 		private object GetCommandBar(object control)
 		{
-			object ccV = control.GetType().InvokeMember("Collection", BindingFlags.GetProperty, null, control, null);
-			return ccV.GetType().InvokeMember("Owner", BindingFlags.GetProperty, null, ccV, null);
+			object collection = control.GetType().InvokeMember("Collection", BindingFlags.GetProperty, null, control, null);
+			return collection.GetType().InvokeMember("Owner", BindingFlags.GetProperty, null, collection, null);
 		}
 
 		private IntPtr GetCommandBarHandle(object control)
         {
 			IntPtr cmdBarHandle = new IntPtr();
-			object cbV = GetCommandBar(control);
-			object cv = (object) cbV.GetType().InvokeMember("CommandBarObj", BindingFlags.GetProperty, null, cbV, null);
-			Win32API.WindowFromAccessibleObject((IAccessible) cv, ref cmdBarHandle);
+			object cmdBar = GetCommandBar(control);
+			object commandBarObj = cmdBar.GetType().InvokeMember("CommandBarObj", BindingFlags.GetProperty, null, cmdBar, null);
+			Win32API.WindowFromAccessibleObject((IAccessible) commandBarObj, ref cmdBarHandle);
 			return cmdBarHandle;
 		}
 

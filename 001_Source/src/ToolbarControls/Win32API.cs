@@ -19,11 +19,6 @@ namespace ObroVik.ToolbarControls
 		internal delegate int HookProc(int code, IntPtr wParam, IntPtr lParam);
 		internal delegate void WndHookMessageEvent(object Sender, CWPSTRUCT AMsg);
 
-		internal enum GWL
-		{
-			GWL_WNDPROC = -4
-		}
-
 		internal enum HookType
 		{
 			WH_CALLWNDPROC = 4
