@@ -895,11 +895,11 @@ namespace GanttForOutlook
             try
             {
                 Form frm = new CalendarPopupForm();
-                MonthCalendar popUpcalandra = (MonthCalendar)frm.Controls["calPopup"];
+                MonthCalendar popUpCalendar = (MonthCalendar)frm.Controls["calPopup"];
 
                 GlobalProperties.CurrentFolder = "task";
-                popUpcalandra.SelectionRange.Start = GlobalProperties.TaskDateStartSelected;
-                popUpcalandra.SelectionRange.End = GlobalProperties.TaskDateEndSelected;
+                popUpCalendar.SelectionRange.Start = GlobalProperties.TaskDateStartSelected;
+                popUpCalendar.SelectionRange.End = GlobalProperties.TaskDateEndSelected;
                 frm.ShowDialog();
                 lblDate.Text = GlobalProperties.TaskDateStartSelected.ToShortDateString();
                 if (!this.isBuildProcess) this.BuildView();
@@ -1105,7 +1105,7 @@ namespace GanttForOutlook
                 isBuildProcess = true;
 
                 Dbi.WinControl.Schedule.dbiScheduleObject schobj = (Dbi.WinControl.Schedule.dbiScheduleObject)schView.Schedules[0];
-                Dbi.WinControl.Schedule.dbiScheduleItem schDateItem, schParentItem;
+                Dbi.WinControl.Schedule.dbiScheduleItem schGroupItem, schTaskItem;
 
                 Microsoft.Office.Interop.Outlook._Application theOutlookAppObj = base.OutlookAppObj as Microsoft.Office.Interop.Outlook._Application;
                 Microsoft.Office.Interop.Outlook.NameSpace theNameSpace = theOutlookAppObj.GetNamespace("MAPI");
@@ -1149,7 +1149,7 @@ namespace GanttForOutlook
 
                 Microsoft.Office.Interop.Outlook.Items sItems = folderItems.Restrict(strItemFilter);
 
-                schDateItem = new Dbi.WinControl.Schedule.dbiScheduleItem();
+                schGroupItem = new Dbi.WinControl.Schedule.dbiScheduleItem();
 
 
                 for (int i = 1; i <= sItems.Count; i++)
@@ -1208,24 +1208,24 @@ namespace GanttForOutlook
                             if (!Ok) continue;
 
                             if (taskItem.Complete == false ||
-                                    (taskItem.Complete == true && Convert.ToInt32(GlobalProperties.ShowCompletedTasks) != 0))
+                                    (taskItem.Complete == true && GlobalProperties.ShowCompletedTasks))
                             {
                                 aTaskCategoryNames.Clear();
                                 aCategoryNames.Clear();
 
-                                String[] catevalues;
+                                String[] categoryValues;
 
                                 switch (cboGroupBy.SelectedIndex)
                                 {
                                     case 0:
 
-                                        sNewValue = (taskItem.Owner != null) ? taskItem.Owner.ToString() : "Unknown";
+                                        sNewValue = (taskItem.Owner != null) ? taskItem.Owner : "Unknown";
 
                                         Console.WriteLine(taskItem.Recipients.Count);
 
                                         if (sNewValue.Equals("Unknown", StringComparison.CurrentCultureIgnoreCase))
                                         {
-                                            sNewValue = theNameSpace.CurrentUser.Name.ToString();
+                                            sNewValue = theNameSpace.CurrentUser.Name;
                                         }
                                         else
                                         {
@@ -1237,7 +1237,7 @@ namespace GanttForOutlook
                                             }
                                         }
 
-                                        aTaskCategoryNames.Add(sNewValue.ToString());
+                                        aTaskCategoryNames.Add(sNewValue);
 
                                         break;
 
@@ -1245,33 +1245,33 @@ namespace GanttForOutlook
 
                                         if (taskItem.Categories == null)
                                         {
-                                            catevalues = " ".Split(';');
+                                            categoryValues = " ".Split(';');
                                         }
                                         else
                                         {
                                             if (taskItem.Categories.Contains(";"))
                                             {
-                                                catevalues = taskItem.Categories.Split(';');
+                                                categoryValues = taskItem.Categories.Split(';');
                                             }
                                             else
                                             {
-                                                catevalues = taskItem.Categories.Split(',');
+                                                categoryValues = taskItem.Categories.Split(',');
                                             }
                                         }
 
-                                        for (int tt = 0; tt < catevalues.Length; tt++)
+                                        for (int tt = 0; tt < categoryValues.Length; tt++)
                                         {
                                             if (cboGroupBy.SelectedIndex == 1)
                                             {
-                                                if (catevalues.GetValue(tt).ToString() == " ")
+                                                if (categoryValues[tt] == " ")
                                                 {
-                                                    aTaskCategoryNames.Add(catevalues.GetValue(tt).ToString());
+                                                    aTaskCategoryNames.Add(categoryValues[tt]);
                                                 }
                                                 else
                                                 {
-                                                    if (GlobalProperties.aryCategoryFilter.Count == 0 || GlobalProperties.aryCategoryFilter.Contains(catevalues.GetValue(tt).ToString().Trim()))
+                                                    if (GlobalProperties.aryCategoryFilter.Count == 0 || GlobalProperties.aryCategoryFilter.Contains(categoryValues[tt].Trim()))
                                                     {
-                                                        aTaskCategoryNames.Add(catevalues.GetValue(tt).ToString().Trim());
+                                                        aTaskCategoryNames.Add(categoryValues[tt].Trim());
                                                     }
                                                 }
                                             }
@@ -1285,23 +1285,23 @@ namespace GanttForOutlook
                                 {
                                     if (taskItem.Categories == null)
                                     {
-                                        catevalues = " ".Split(';');
+                                        categoryValues = " ".Split(';');
                                     }
                                     else
                                     {
                                         if (taskItem.Categories.Contains(";"))
                                         {
-                                            catevalues = taskItem.Categories.Split(';');
+                                            categoryValues = taskItem.Categories.Split(';');
                                         }
                                         else
                                         {
-                                            catevalues = taskItem.Categories.Split(',');
+                                            categoryValues = taskItem.Categories.Split(',');
                                         }
                                     }
 
-                                    for (int tt = 0; tt < catevalues.Length; tt++)
+                                    for (int tt = 0; tt < categoryValues.Length; tt++)
                                     {
-                                        aCategoryNames.Add(catevalues.GetValue(tt).ToString().Trim());
+                                        aCategoryNames.Add(categoryValues[tt].Trim());
                                     }
                                 }
 
@@ -1335,7 +1335,7 @@ namespace GanttForOutlook
                                             {
                                                 if (taskCategoryName.Equals(schView.Items[itemExists].Text))
                                                 {
-                                                    schDateItem = (Dbi.WinControl.Schedule.dbiScheduleItem)schView.Items[itemExists];
+                                                    schGroupItem = (Dbi.WinControl.Schedule.dbiScheduleItem)schView.Items[itemExists];
 
                                                     itemFound = true;
                                                     break;
@@ -1345,24 +1345,24 @@ namespace GanttForOutlook
 
                                             if (itemFound == false)
                                             {
-                                                schDateItem = new Dbi.WinControl.Schedule.dbiScheduleItem();
+                                                schGroupItem = new Dbi.WinControl.Schedule.dbiScheduleItem();
 
-                                                schDateItem.ForeColor = Color.Black;
-                                                schDateItem.Text = taskCategoryName;
+                                                schGroupItem.ForeColor = Color.Black;
+                                                schGroupItem.Text = taskCategoryName;
 
                                                 if (GlobalProperties.Option_BoldTaskOwner)
                                                 {
-                                                    schDateItem.Font = new Font(schView.Font.Name, schView.Font.Size, System.Drawing.FontStyle.Bold);
+                                                    schGroupItem.Font = new Font(schView.Font.Name, schView.Font.Size, System.Drawing.FontStyle.Bold);
                                                 }
                                                 else
                                                 {
-                                                    schDateItem.Font = new Font(schView.Font.Name, schView.Font.Size, System.Drawing.FontStyle.Regular);
+                                                    schGroupItem.Font = new Font(schView.Font.Name, schView.Font.Size, System.Drawing.FontStyle.Regular);
                                                 }
-                                                schDateItem.ReadOnly = false;
-                                                schDateItem.Data = -1;
+                                                schGroupItem.ReadOnly = false;
+                                                schGroupItem.Data = -1;
 
-                                                schDateItem.Expand();
-                                                schView.Items.Add(schDateItem);
+                                                schGroupItem.Expand();
+                                                schView.Items.Add(schGroupItem);
                                             }
 
                                             sLastValue = taskCategoryName;
@@ -1398,19 +1398,19 @@ namespace GanttForOutlook
                                             tskEnd = taskItem.DueDate;
                                         }
 
-                                        schParentItem = new Dbi.WinControl.Schedule.dbiScheduleItem();
+                                        schTaskItem = new Dbi.WinControl.Schedule.dbiScheduleItem();
 
-                                        schParentItem.Text = Utilities.SetColumnsValues(taskItem);
-                                        schParentItem.Cargo = taskItem.EntryID;
-                                        schParentItem.Tag = folder.StoreID;
-                                        schParentItem.ReadOnly = false;
-                                        schParentItem.ForeColor = System.Drawing.Color.Black;
+                                        schTaskItem.Text = Utilities.SetColumnsValues(taskItem);
+                                        schTaskItem.Cargo = taskItem.EntryID;
+                                        schTaskItem.Tag = folder.StoreID;
+                                        schTaskItem.ReadOnly = false;
+                                        schTaskItem.ForeColor = System.Drawing.Color.Black;
 
-                                        schDateItem.Items.Add(schParentItem);
+                                        schGroupItem.Items.Add(schTaskItem);
 
                                         
                                         if (taskItem.Complete == false ||
-                                            (taskItem.Complete == true && Convert.ToInt32(GlobalProperties.ShowCompletedTasks) != 0))
+                                            (taskItem.Complete == true && GlobalProperties.ShowCompletedTasks))
                                         {
                                             Dbi.WinControl.Schedule.dbiTimeBarItem ticket = new Dbi.WinControl.Schedule.dbiTimeBarItem();
                                             ticket.Start = tskStart;
@@ -1431,7 +1431,7 @@ namespace GanttForOutlook
 
                                             if (ticket.Style != 1)
                                             {
-                                                if (Convert.ToInt16(theOutlookAppObj.Version.ToString().Substring(0, 2)) >= 12)
+                                                if (Convert.ToInt16(theOutlookAppObj.Version.Substring(0, 2)) >= 12)
                                                 {
                                                     if (taskItem.Categories != null)
                                                     {
@@ -1443,22 +1443,21 @@ namespace GanttForOutlook
                                                         {
                                                             blnItemFound = false;
                                                             //check category color
-                                                            Object objApp = theNameSpace.GetType().InvokeMember("Categories", System.Reflection.BindingFlags.GetProperty,null, theNameSpace, null);
-                                                            if (objApp != null)
+                                                            Object objCategories = theNameSpace.GetType().InvokeMember("Categories", System.Reflection.BindingFlags.GetProperty,null, theNameSpace, null);
+                                                            if (objCategories != null)
                                                             {
-                                                                Object objCount = objApp.GetType().InvokeMember("Count", System.Reflection.BindingFlags.GetProperty, null, objApp, null);
-                                                                int Count = (int)objCount;
+                                                                int Count = (int)objCategories.GetType().InvokeMember("Count", System.Reflection.BindingFlags.GetProperty, null, objCategories, null);
                                                                 for (int i1 = 1; i1 <= Count; i1++)
                                                                 {
                                                                     Object[] args = new Object[1];
                                                                     args[0] = i1;
-                                                                    Object obj = objApp.GetType().InvokeMember("Item",System.Reflection.BindingFlags.GetProperty, null, objApp, args);
+                                                                    Object obj = objCategories.GetType().InvokeMember("Item",System.Reflection.BindingFlags.GetProperty, null, objCategories, args);
                                                                     Object objName, objGradientTopColor,objGradientBottomColor;
                                                                     objName = obj.GetType().InvokeMember("Name", System.Reflection.BindingFlags.GetProperty, null, obj, null);
                                                                     Console.Write(objName.ToString());
                                                                    
                                                                      
-                                                                    if (objName.ToString().Trim().Equals(tskCategories.GetValue(j).ToString().Trim()))
+                                                                    if (objName.ToString().Trim().Equals(tskCategories[j].Trim()))
                                                                     {
                                                                         objGradientTopColor = obj.GetType().InvokeMember("CategoryGradientTopColor", System.Reflection.BindingFlags.GetProperty, null, obj, null);
                                                                         objGradientBottomColor = obj.GetType().InvokeMember("CategoryGradientBottomColor", System.Reflection.BindingFlags.GetProperty, null, obj, null);
@@ -1490,7 +1489,7 @@ namespace GanttForOutlook
 
                                             ticket.ReadOnly = false;
 
-                                            schParentItem.TimeBars.Add(ticket);
+                                            schTaskItem.TimeBars.Add(ticket);
 
                                             ticket.PercentValue = taskItem.PercentComplete;
 
@@ -1525,17 +1524,13 @@ namespace GanttForOutlook
 
                 if (this.cboSortBy.SelectedIndex == 0)
                 {
-                    int[] sortField = new int[0];
-
-                    sortField = new int[3] { 1, 2, 0 };
+                    int[] sortField = new int[3] { 1, 2, 0 };
 
                     schView.Items.Sort(sortField, (GlobalProperties.SortByAscDesc == 0), true);
                 }
                 else
                 {
-                    int[] sortField = new int[0];
-
-                    sortField = new int[3] { 2, 1, 0 };
+                    int[] sortField = new int[3] { 2, 1, 0 };
 
                     schView.Items.Sort(sortField, (GlobalProperties.SortByAscDesc == 0), true);
                 }
@@ -1680,7 +1675,7 @@ namespace GanttForOutlook
         {
             try
             {
-                Microsoft.Office.Interop.Outlook.MailItem taskItem = (Microsoft.Office.Interop.Outlook.MailItem)objItem;
+                Microsoft.Office.Interop.Outlook.MailItem mailItem = (Microsoft.Office.Interop.Outlook.MailItem)objItem;
 
                 return true;
             }
