@@ -89,10 +89,6 @@ namespace ObroVik.ToolbarControls
 
 		~EXControlItem()
 		{
-			if (controlObj != null)
-			{
-				Marshal.ReleaseComObject(controlObj);
-			}
 			Dispose();
 		}
 
